@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Assault rifle ray shooter. fire() casts projectilecount rays along this transform's forward,
 /// spread by inaccuracy; a dino hit takes damage at once in the zone its collider's tag names, and
-/// the zone is counted for the level-complete rewards.
+/// the zone of the killing hit is counted for the level-complete rewards.
 /// </summary>
 public class RayCastFire_Assault : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class RayCastFire_Assault : MonoBehaviour
 	public float range;
 	public float force;
 	public int projectilecount = 1;
+	public LayerMask mask = -1;
 
 	void Awake()
 	{
@@ -32,7 +33,7 @@ public class RayCastFire_Assault : MonoBehaviour
 		for (int i = 0; i < projectilecount; i++)
 		{
 			Vector3 _dir = transform.forward + Random.insideUnitSphere * inaccuracy;
-			if (!Physics.Raycast(transform.position, _dir, out hit, range))
+			if (!Physics.Raycast(transform.position, _dir, out hit, range, mask))
 				continue;
 
 			DinoBehaviourHandler _dino = hit.collider.GetComponentInParent<DinoBehaviourHandler>();
@@ -40,9 +41,10 @@ public class RayCastFire_Assault : MonoBehaviour
 				continue;
 
 			int _zone = raycastfire.Get_ShotZone(hit.collider);
-			raycastfire.Count_Shot(_zone, ref mi_HeadShots, ref mi_BrainShots, ref mi_HeartShots, ref mi_LungShots);
 			_dino.Activate_BloodProjector(hit);
 			_dino.Apply_Damage(damage, _zone);
+			if (_dino.mf_HealthVal <= 0)
+				raycastfire.Count_Shot(_zone, ref mi_HeadShots, ref mi_BrainShots, ref mi_HeartShots, ref mi_LungShots);
 		}
 
 		if (GameManager._instance && GameManager._instance.scr_LevelInfo)

@@ -21,6 +21,7 @@ public class raycastfire : MonoBehaviour
 	public float range;
 	public float force;
 	public int projectilecount = 1;
+	public LayerMask mask = -1;
 
 	void Awake()
 	{
@@ -57,7 +58,7 @@ public class raycastfire : MonoBehaviour
 		{
 			RaycastHit _hit;
 			Vector3 _dir = transform.forward + Random.insideUnitSphere * inaccuracy;
-			if (!Physics.Raycast(transform.position, _dir, out _hit, range))
+			if (!Physics.Raycast(transform.position, _dir, out _hit, range, mask))
 				continue;
 
 			DinoBehaviourHandler _dino = _hit.collider.GetComponentInParent<DinoBehaviourHandler>();

@@ -28,6 +28,7 @@ namespace UnityEngine
 
         /// <summary>Exceptions the scripts threw; the engine logs them and goes on, as Unity does.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
+        static readonly HashSet<string> s_Printed = new HashSet<string>();
 
         /// <summary>Registers the code that builds a scene, run when the scene of that name loads.</summary>
         public static void RegisterScene(string name, Action build) => s_Scenes[name] = build;
@@ -53,7 +54,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in s_Roots.ToArray()) DestroyNow(root);
-            s_Roots.Clear(); s_Invokes.Clear(); s_Coroutines.Clear(); s_Destroys.Clear(); s_Touching.Clear(); errors.Clear();
+            s_Roots.Clear(); s_Invokes.Clear(); s_Coroutines.Clear(); s_Destroys.Clear(); s_Touching.Clear(); errors.Clear(); s_Printed.Clear();
             s_PendingScene = null; s_Async = null; s_FixedAccumulator = 0;
             Time.Reset(); Input.Reset(); PlayerPrefs.Unload();
             SceneManager.s_Active = default;
@@ -120,7 +121,9 @@ namespace UnityEngine
             {
                 if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
                 errors.Add(e);
-                Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+                // Like the engine's collapsed console: each error is printed once, where it arose.
+                string at = e.StackTrace?.Split('\n')[0].Trim() ?? "";
+                if (s_Printed.Add(e.GetType().Name + e.Message + at)) Console.Error.WriteLine($"{e.GetType().Name}: {e.Message} {at}");
             }
         }
 
