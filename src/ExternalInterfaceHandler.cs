@@ -259,12 +259,14 @@ public class ExternalInterfaceHandler : MonoBehaviour {
 	
 	public void OnSignedInResponse()
 	{
-
+		if(MenuHandler._instance)
+			MenuHandler._instance.OnSignedInResponse();
 	} 
 	
 	public void OnSignedOutResponse()
 	{
-			
+		if(MenuHandler._instance)
+			MenuHandler._instance.OnSignedOutResponse();
 	}
 	public void OnVideoAdsViewSuccess(eVIDEO_ADS_STATE mRewardType)
 	{

@@ -55,6 +55,7 @@ public class LoadingPage : MonoBehaviour
 
     void Update()
     {
+        SetLoadingText();
         if (_async != null)
         {
             // Async progress stops at 0.9 until activation, so adding 0.1 lets the bar reach full;

@@ -166,7 +166,7 @@ public class MenuHandler : MonoBehaviour {
                 break;
 
             case "Btn_SignIn":
-
+                ExternalInterfaceHandler.Instance.OnPGSRelatedCalls(eBUTTON_CALL_STATE.SignIn);
                 break;
 
             // Button labels refresh after 0.1 seconds, after the sound state has flipped.

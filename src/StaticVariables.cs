@@ -20,7 +20,7 @@ public class StaticVariables : MonoBehaviour
 	
     private static string _sSelectedLevel = "SelectedLevelA";
 	private static string _sUnlockedLevels="UnlockedLevelsA";
-	public static string Sensitivityvalue;
+	public static string Sensitivityvalue="SensitivityA";
 	
 	public static string strUnlockedSnipers
 	{

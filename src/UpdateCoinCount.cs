@@ -7,7 +7,7 @@ public class UpdateCoinCount : MonoBehaviour {
 
 	private int currentCoinVal = -1;
 
-	void OnAwake () {
+	void Awake () {
 		_CoinText = GetComponent<Text> ();
 		currentCoinVal = StaticVariables.mi_TotalCoins;
 		_CoinText.text = "" + currentCoinVal;

@@ -322,6 +322,10 @@ public class UpgradeManager : MonoBehaviour
 
 	void Call_Store ()
 	{
+		mg_Store.SetActive (true);
+
+		iTween.ValueTo(mg_Store.gameObject,iTween.Hash("from",0, "to",1,"Time",0.5f,"easetype",iTween.EaseType.linear,"OnUpdate","SpriteFade",
+			"OnComplete","OnFadeComplete","OnCompleteTarget",gameObject,"onupdatetarget",gameObject));
 	}
 		
 	void SpriteFade(float _val)
