@@ -34,6 +34,18 @@ public static class MenuScenes
         return coins;
     }
 
+    /// <summary>The store page's two tabs and their panels; the packs panel starts hidden, both faded out.</summary>
+    static (GameObject, GameObject, GameObject, GameObject) StoreTabs(GameObject store, Action<string> click)
+    {
+        var storeTab = Btn("Btn_Store", store, click).gameObject;
+        var packsTab = Btn("Btn_Packs", store, click).gameObject;
+        var storePanel = Faded("mg_Store", store).gameObject;
+        Label("Text_StoreOffer", storePanel, "Coin packs");
+        var packs = Faded("mg_Packs", store, false).gameObject;
+        Label("Text_PacksOffer", packs, "Weapon packs");
+        return (storeTab, packsTab, storePanel, packs);
+    }
+
     public static void Menu()
     {
         Services();
@@ -63,15 +75,8 @@ public static class MenuScenes
         sensitivity._Slidervalue = Sld("Slider_Sensitivity", settings, 0, 10);
         sensitivity._Slidervalue.onValueChanged.AddListener(v => sensitivity.CheckSlidervaluefunc());
 
-        menu.mg_BtnStore = Btn("Btn_Store", store, click).gameObject;
-        menu.mg_BtnPacks = Btn("Btn_Packs", store, click).gameObject;
+        (menu.mg_BtnStore, menu.mg_BtnPacks, menu.mg_Store, menu.mg_Packs) = StoreTabs(store, click);
         Btn("Btn_StoreBack", store, click);
-        var storePanel = Faded("mg_Store", store);
-        Label("Text_StoreOffer", storePanel.gameObject, "Coin packs");
-        menu.mg_Store = storePanel.gameObject;
-        var packs = Faded("mg_Packs", store, false);
-        Label("Text_PacksOffer", packs.gameObject, "Weapon packs");
-        menu.mg_Packs = packs.gameObject;
 
         var selection = UI("LevelSelection", canvas, false);
         menu.mg_LvlSel = selection;
@@ -202,15 +207,8 @@ public static class MenuScenes
         shop.mg_WarnPanel = UI("mg_WarnPanel", canvas, false);
         shop.Text_Warnmsg = Label("Text_Warnmsg", shop.mg_WarnPanel);
 
-        shop.mg_BtnStore = Btn("Btn_Store", store, click).gameObject;
-        shop.mg_BtnPacks = Btn("Btn_Packs", store, click).gameObject;
+        (shop.mg_BtnStore, shop.mg_BtnPacks, shop.mg_Store, shop.mg_Packs) = StoreTabs(store, click);
         Btn("Btn_BackStore", store, click);
-        var storePanel = Faded("mg_Store", store);
-        Label("Text_StoreOffer", storePanel.gameObject, "Coin packs");
-        shop.mg_Store = storePanel.gameObject;
-        var packs = Faded("mg_Packs", store, false);
-        Label("Text_PacksOffer", packs.gameObject, "Weapon packs");
-        shop.mg_Packs = packs.gameObject;
         shop.mg_BtnUnlockAllUpgrades = new[] { Btn("Btn_UASnipers", store, click).gameObject, Btn("Btn_UAAssaults", store, click).gameObject };
         shop.mg_BtnStoreUnlockUp = Btn("Btn_UAUpgrades", store, click).gameObject;
         shop.mg_BtnUnlockAll = Btn("Btn_UnlockAll", store, click).gameObject;
