@@ -70,6 +70,8 @@ public static class Prefabs
         camera.Add<BleedBehavior>().enabled = false;
         weaponRoot.Add<Animator>();
         player.Add<CharacterController>();
+        // The body the dinos' attack triggers touch: the controller is switched off between steps.
+        player.Add<Collider>();
 
         var controller = player.Add<playercontroller>();
         controller.mycamera = camera.transform;
