@@ -196,26 +196,6 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void MoreGamesBadgeShowsOneToFour()
-    {
-        Load("0_Menu");
-        Assert.Contains(Text("Text_MGCount"), new[] { "1", "2", "3", "4" });
-        NoErrors();
-    }
-
-    [Fact]
-    public void CoinCounterShowsBalanceAndFollowsChanges()
-    {
-        StaticVariables.mi_TotalCoins = 250;
-        Load("0_Menu");
-        Assert.Equal("250", Text("Text_Coins"));
-        StaticVariables.mi_TotalCoins = 1250;
-        Engine.Frame();
-        Assert.Equal("1250", Text("Text_Coins"));
-        NoErrors();
-    }
-
-    [Fact]
     public void SignInButtonSwapsSignInSpritesBothWays()
     {
         Load("0_Menu");

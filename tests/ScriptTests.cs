@@ -269,21 +269,6 @@ public class ScriptTests : GameTest
     }
 
     [Fact]
-    public void SignInTogglesTheMenuSprites()
-    {
-        Load("0_Menu");
-        Do("click Btn_Settings");
-        Assert.True(Shown("spr_SignIn"));
-        Do("click Btn_SignIn");
-        Assert.True(Shown("spr_SignOut"));
-        Assert.False(Shown("spr_SignIn"));
-        Do("click Btn_SignIn");
-        Assert.True(Shown("spr_SignIn"));
-        Assert.False(Shown("spr_SignOut"));
-        NoErrors();
-    }
-
-    [Fact]
     public void PopUpStringsAndSocialRateShareStatus()
     {
         var eih = ExternalInterfaceHandler.Instance;

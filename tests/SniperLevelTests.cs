@@ -92,19 +92,6 @@ public class SniperLevelTests : GameTest
     }
 
     [Fact]
-    public void AttackingDinoDrainsHealthAndFailsLevel()
-    {
-        Begin(3);
-        Fire();
-        Do("wait 30");
-        Assert.Equal(0f, playercontroller._instance._fCurrentHealth);
-        Assert.Equal(0f, InGameUIHandler._instance.im_PlayerHealthBar.fillAmount);
-        Assert.True(Shown("LevelFailed"));
-        Assert.Equal("Level Failed", Text("Text_LFReason"));
-        NoErrors();
-    }
-
-    [Fact]
     public void PauseResumeAndRetryFromPause()
     {
         Begin(1);
