@@ -84,12 +84,11 @@ namespace UnityEngine
         public float pitch = 1f;
         [NonSerialized] public float time;
         [NonSerialized] bool m_Playing;
-        [NonSerialized] public int playCount;
 
         public bool isPlaying => m_Playing;
-        public void Play() { m_Playing = clip; playCount++; if (time >= (clip ? clip.length : 0)) time = 0; }
+        public void Play() { m_Playing = clip; if (time >= (clip ? clip.length : 0)) time = 0; }
         public void Stop() { m_Playing = false; time = 0; }
-        public void PlayOneShot(AudioClip oneShot) { playCount++; }
+        public void PlayOneShot(AudioClip oneShot) { }
 
         internal override void OnFrame(float dt)
         {
@@ -186,7 +185,6 @@ namespace UnityEngine
             Parameters[name] = dampTime > 0 ? current + (value - current) * Mathf.Clamp01(deltaTime / dampTime) : value;
         }
         public int GetInteger(string name) => Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public bool GetBool(string name) => Parameters.TryGetValue(name, out var v) && v is bool b && b;
         public float GetFloat(string name) => Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
 
         internal override void OnFrame(float dt)

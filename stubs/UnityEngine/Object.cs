@@ -253,7 +253,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke(string methodName) => Engine.s_Invokes.RemoveAll(i => i.target == this && i.method == methodName);
-        public void CancelInvoke() => Engine.s_Invokes.RemoveAll(i => i.target == this);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         /// <summary>
@@ -261,7 +260,6 @@ namespace UnityEngine
         /// started from an IEnumerator, the only kind this stand-in starts, go on.
         /// </summary>
         public void StopCoroutine(string methodName) { }
-        public void StopAllCoroutines() => Engine.s_Coroutines.RemoveAll(c => c.owner == this);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -84,7 +84,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float mass = 1f;
-        public bool useGravity = true;
         public Vector3 velocity;
         public Vector3 angularVelocity;
 
@@ -93,7 +92,7 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            if (useGravity) velocity.y -= Physics.Gravity * dt;
+            velocity.y -= Physics.Gravity * dt;
             Vector3 p = transform.position + velocity * dt;
             if (p.y < 0) { p.y = 0; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
             transform.position = p;
