@@ -139,7 +139,7 @@ public static class Prefabs
         s.speed = 2;
         s.shellejectdelay = 0.3f;
         s.damage = SniperDamage[gun - 1];
-        s.spreadNormal = s.spreadAim = s.inaccuracy = (100 - MenuScenes.SniperAccuracy[gun - 1]) / 10000f;
+        s.spreadNormal = s.spreadAim = s.inaccuracy = (100 - MenuScenes.SniperAccuracy[gun - 1]) / 40000f;
         return root;
     }
 
