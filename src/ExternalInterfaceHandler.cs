@@ -77,7 +77,7 @@ public class ExternalInterfaceHandler : MonoBehaviour {
 	protected eBUTTON_CALL_STATE mButtonState = eBUTTON_CALL_STATE.None;
 
 	//TRACK GAME-CENTER SIGN-IN STATUS
-	bool isSignedIn = false;
+	public bool isSignedIn = false;
 	string _status=string.Empty;
 
 	//HANDLE BUTTON EVENTS FROM UI

@@ -264,13 +264,17 @@ public class LevelInfo : MonoBehaviour
             else
             {
                 // Assault dinos are only alerted after the player has reached the wave position;
-                // otherwise the flag is still set and the call does nothing more.
+                // until then the flag stays clear, so the first shot from there alerts the wave.
                 if (AssaultMovement._instance.mb_Reached)
                 {
                     for (int x = 0; x < AssaultInfo.m_Waves[_iWavenum].mlist_Dinos.Count; x++)
                     {
                         AssaultInfo.m_Waves[_iWavenum].mlist_Dinos[x].Alert();
                     }
+                }
+                else
+                {
+                    mb_DinosAlert = false;
                 }
             }
         }

@@ -102,6 +102,10 @@ public class MenuHandler : MonoBehaviour {
 
 	void CheckSignInState()
     {
+        if (ExternalInterfaceHandler.Instance.isSignedIn)
+            OnSignedInResponse();
+        else
+            OnSignedOutResponse();
     }
 
     public void OnBtnClick(string _str)

@@ -30,6 +30,10 @@ public class RayCastFire_Assault : MonoBehaviour
 
 	public void fire()
 	{
+		// The shot is heard before it lands: a kill that ends a wave must not spend the next wave's alert.
+		if (GameManager._instance && GameManager._instance.scr_LevelInfo)
+			GameManager._instance.scr_LevelInfo.Make_AllDinoAlert();
+
 		for (int i = 0; i < projectilecount; i++)
 		{
 			Vector3 _dir = transform.forward + Random.insideUnitSphere * inaccuracy;
@@ -46,8 +50,5 @@ public class RayCastFire_Assault : MonoBehaviour
 			if (_dino.mf_HealthVal <= 0)
 				raycastfire.Count_Shot(_zone, ref mi_HeadShots, ref mi_BrainShots, ref mi_HeartShots, ref mi_LungShots);
 		}
-
-		if (GameManager._instance && GameManager._instance.scr_LevelInfo)
-			GameManager._instance.scr_LevelInfo.Make_AllDinoAlert();
 	}
 }

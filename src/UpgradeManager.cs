@@ -377,7 +377,7 @@ public class UpgradeManager : MonoBehaviour
 	/// </summary>
 	void Check_Warn()
 	{
-		if (StaticVariables.mi_UnlockedLevels == 5)
+		if (StaticVariables.mi_CurrentLevel == 5)
 		{
 			char[] CharArry = StaticVariables.strUnlockedSnipers.ToCharArray ();
 

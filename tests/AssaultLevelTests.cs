@@ -116,6 +116,18 @@ public class AssaultLevelTests : GameTest
     }
 
     [Fact]
+    public void AfterTheWalkTheFirstShotAlertsWaveTwoAndItAttacks()
+    {
+        StaticVariables.mi_UnlockedLevels = 2;
+        Begin(2);
+        Do("down Btn_Fire", "up Btn_Fire", "wait 14");
+        Assert.Equal(100f, Controller._fCurrentHealth);
+        Do("touch 640 360 1240 360", "down Btn_Fire", "up Btn_Fire");
+        Until(() => Controller._fCurrentHealth < 100, 8);
+        NoErrors();
+    }
+
+    [Fact]
     public void FromLevel6TheNextWaveIsAnnouncedWhereThePlayerStands()
     {
         Begin(7);

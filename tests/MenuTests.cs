@@ -205,6 +205,12 @@ public class MenuTests : GameTest
         Do("click Btn_SignIn");
         Assert.False(Shown("spr_SignIn"));
         Assert.True(Shown("spr_SignOut"));
+
+        // The state outlives the menu: back from the gun shop, Settings still shows it.
+        Do("click Btn_SetBack", "click Btn_Play", "click Level_1", "wait 3", "click Btn_Back", "wait 3", "click Btn_LSBack", "click Btn_Settings");
+        Assert.Equal("0_Menu", Scene);
+        Assert.False(Shown("spr_SignIn"));
+        Assert.True(Shown("spr_SignOut"));
         Do("click Btn_SignIn");
         Assert.True(Shown("spr_SignIn"));
         Assert.False(Shown("spr_SignOut"));

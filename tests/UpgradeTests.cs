@@ -150,8 +150,9 @@ public class UpgradeTests : GameTest
         const string none = "100000000000000";
         var cases = new (int unlocked, int level, int gun, string snipers, string assaults, string warning)[]
         {
-            (5, 5, 1, none, none, "Upgrade you'r Gun, X-Ray Scope recommended"),
+            (20, 5, 1, none, none, "Upgrade you'r Gun, X-Ray Scope recommended"),
             (5, 5, 1, "100100000000000", none, null),
+            (5, 2, 2, none, none, null),
             (10, 10, 1, none, none, "Sniper Gun Upgrade recommended"),
             (10, 10, 1, "100010000000000", none, null),
             (9, 9, 2, none, none, "Assault Gun Upgrade recommended."),
