@@ -33,8 +33,8 @@ public static class Host
 
     static PointerEventData Pointer(GameObject go, float x = 0, float y = 0)
     {
-        Rect r = go.transform is RectTransform rt ? rt.rect : default;
-        return new PointerEventData(null) { position = r.center + new Vector2(x * r.width / 2, y * r.height / 2) };
+        Vector2 size = go.transform is RectTransform rt ? rt.sizeDelta : default;
+        return new PointerEventData(null) { position = go.transform.TransformPoint(new Vector2(x * size.x / 2, y * size.y / 2)) };
     }
 
     /// <summary>Runs one command; false once the player quits. What goes wrong is said, and the game goes on.</summary>

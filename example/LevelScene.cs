@@ -134,11 +134,12 @@ public static class LevelScene
         Img("ScopeImage", ui.mg_Scope);
         ui.spr_Scopes = Sprites("Scope", 5);
         ui.mg_Joystick = UI("Joystick", play, false);
-        ((RectTransform)ui.mg_Joystick.transform).rect = new Rect(80, 80, 240, 240);
+        ui.mg_Joystick.transform.localPosition = new Vector3(200, 200, 0);
+        ((RectTransform)ui.mg_Joystick.transform).sizeDelta = new Vector2(240, 240);
         ui.mg_Joystick.Add<Image>();
         gm.scr_Joystick = ui.mg_Joystick.Add<Virtualjoystick>();
         var handle = Img("Handle", ui.mg_Joystick);
-        ((RectTransform)handle.transform).rect = new Rect(170, 170, 60, 60);
+        ((RectTransform)handle.transform).sizeDelta = new Vector2(60, 60);
         ui.mg_AlertMsg = Label("AlertMsg", play, "Next wave incoming!", false).gameObject;
         ui.mg_Tuto = new[] { Tutorial("SniperTuto", "Hold Fire to shoot; slide to zoom", "Btn_SniperTuto"), Tutorial("AssaultTuto", "Hold Fire to shoot; Reload when empty", "Btn_AssaultTuto") };
         ui.mg_XRayTuto = Label("XRayTuto", play, "Tap X-Ray to see the organs", false).gameObject;

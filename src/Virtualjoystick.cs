@@ -16,8 +16,14 @@ public class Virtualjoystick : MonoBehaviour, IPointerDownHandler, IDragHandler,
 
 	public void OnDrag(PointerEventData _eventData)
 	{
-		Rect _rect = ((RectTransform)transform).rect;
-		Vector2 _offset = _eventData.position - _rect.center;
+		RectTransform _rectTransform = (RectTransform)transform;
+		Vector2 _local;
+		if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform, _eventData.position, null, out _local))
+		{
+			return;
+		}
+		Rect _rect = _rectTransform.rect;
+		Vector2 _offset = _local - _rect.center;
 		m_Input = new Vector2(_offset.x / (_rect.width / 2), _offset.y / (_rect.height / 2));
 		if (m_Input.magnitude > 1)
 		{

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events):
-// the components keep what the scripts set and read; a RectTransform is a rectangle in screen
-// pixels, which GraphicRaycaster tests points against. Nothing is drawn.
+// the components keep what the scripts set and read. The canvas is an overlay at the screen's
+// origin: a RectTransform's position is its place on the screen in pixels, its size is sizeDelta and
+// its rect is local, centred on the pivot, as in Unity. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -10,8 +11,19 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        /// <summary>The rectangle on the screen, in pixels.</summary>
-        public Rect rect;
+        public Vector2 sizeDelta;
+        /// <summary>The rectangle in local space, centred on the pivot.</summary>
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point in the rectangle's local space; an overlay canvas needs no camera.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect.InverseTransformPoint(screenPoint);
+            return true;
+        }
     }
 
     public class CanvasGroup : Component
@@ -111,7 +123,8 @@ namespace UnityEngine.UI
         static void Collect(GameObject go, Vector2 point, List<RaycastResult> hits)
         {
             if (!go.activeInHierarchy) return;
-            if (go.transform is RectTransform rt && rt.rect.Contains(point) && go.GetComponent<Graphic>() is Graphic g && g.enabled)
+            if (go.transform is RectTransform rt && RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, point, null, out var local)
+                && rt.rect.Contains(local) && go.GetComponent<Graphic>() is Graphic g && g.enabled)
                 hits.Add(new RaycastResult { gameObject = go });
             foreach (Transform child in go.transform) Collect(child.gameObject, point, hits);
         }
