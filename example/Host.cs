@@ -183,7 +183,7 @@ public static class Host
             tokens.Add($"[{go.name}{state}]");
         }
         else if (go.GetComponent<Slider>() is Slider s) tokens.Add($"{go.name}={s.value:0.##}");
-        else if (go.GetComponent<Text>() is Text t && t.enabled && t.text != "" && !(go.transform.parent is Transform p && p.GetComponent<Button>())) tokens.Add($"{go.name} \"{t.text}\"");
+        else if (go.GetComponent<Text>() is Text t && t.enabled && t.text != "" && !(go.name == "Text" && go.transform.parent is Transform p && p.GetComponent<Button>())) tokens.Add($"{go.name} \"{t.text}\"");
         else if (go.GetComponent<Image>() is Image i && i.enabled && i.fillAmount > 0 && i.fillAmount < 1) tokens.Add($"{go.name} {i.fillAmount:P0}");
     }
 }

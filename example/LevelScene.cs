@@ -43,7 +43,7 @@ public static class LevelScene
         public float x, z;
         public State state = State.Idle;
         public Act act = Act.RunAway;
-        public bool respond, flying, brain, heart;
+        public bool respond, flying, brain, heart, lungs;
     }
 
     static Dino D(float z, Act act = Act.RunAway, State state = State.Idle, string name = "Raptor", bool respond = false) =>
@@ -54,7 +54,7 @@ public static class LevelScene
     {
         [1] = new[] { D(40), D(55) },
         [3] = new[] { D(45, Act.AttackPlayer), D(60, Act.AttackPlayer) },
-        [5] = new[] { new Dino { z = 45, brain = true }, new Dino { z = 60, heart = true } },
+        [5] = new[] { new Dino { z = 45, brain = true }, new Dino { z = 52, lungs = true }, new Dino { z = 60, heart = true } },
         [8] = new[] { D(45), new Dino { x = -8, z = 55 }, new Dino { x = 8, z = 65 } },
         [10] = new[] { D(50, Act.AttackPlayer, name: "TRex"), D(70, Act.AttackPlayer, name: "TRex") },
         [13] = new[] { new Dino { name = "Pteranodon", z = 40, flying = true }, D(55) },
@@ -263,6 +263,7 @@ public static class LevelScene
             spawn._isRespondinStart = d.respond;
             spawn._isBrain = d.brain;
             spawn._isHeart = d.heart;
+            spawn._isLungs = d.lungs;
             spawn._tRunawayPos = Obj("RunawayPos_" + (i + 1), parent, new Vector3(d.x, 0, d.z + 120)).transform;
             if (d.flying)
             {

@@ -15,7 +15,10 @@ public static class MenuScenes
         if (!Sound_Manager._instance)
         {
             var sounds = Obj("Sound_Manager");
-            Fill(sounds.Add<Sound_Manager>(), sounds);
+            var manager = sounds.Add<Sound_Manager>();
+            Fill(manager, sounds);
+            foreach (var music in new[] { manager.Sound_Menu, manager.Sound_PlayBG, manager.Sound_ForestTheme, manager.Sound_DesertTheme, manager.Sound_Snow })
+                music.loop = true;
         }
     }
 
@@ -130,7 +133,7 @@ public static class MenuScenes
         Fill(menu, canvas);
         Coins(canvas);
 
-        var test = UI("TestSelection", canvas);
+        var test = UI("TestSelection", canvas, false);
         var selector = test.Add<Test_Selection>();
         for (int i = 1; i <= StaticVariables.mi_TotalLevels; i++)
         {
@@ -194,7 +197,7 @@ public static class MenuScenes
             var youtube = Btn("Btn_Youtube", page, click).gameObject;
             var fields = typeof(UpgradeManager);
             foreach (var stat in new[] { "GunName", "Accuracy", "FireRate", "ReloadTime", "Magazine", "Cost" })
-                fields.GetField("Text_" + kind + stat).SetValue(shop, Label("Text_" + kind + stat, page));
+                fields.GetField("Text_" + kind + stat).SetValue(shop, Label("Text_" + kind + stat, stat == "Cost" ? buy : page));
             foreach (var stat in new[] { "Accuracy", "FireRate", "ReloadTime", "Magazine" })
                 fields.GetField("im_" + kind + stat).SetValue(shop, Img("im_" + kind + stat, page));
             string s = kind == "Sniper" ? "S" : "A";

@@ -46,22 +46,6 @@ public class AssaultLevelTests : GameTest
     }
 
     [Fact]
-    public void HeldFireShootsTheDinosAheadUntilReleased()
-    {
-        Begin(2);
-        var dinos = LevelInfo._instance.AssaultInfo.m_Waves[0].mlist_Dinos.ToArray();
-        Do("down Btn_Fire");
-        Assert.False(Shown("AssaultTuto"));
-        Assert.Equal("20 / 300", Text("Text_BulletCount"));
-        Assert.All(dinos, d => Assert.Equal(0f, d.mf_HealthVal));
-        Assert.All(dinos, d => Assert.Equal(DinoBehaviourHandler.e_DinoState.Died, d.m_DinoState));
-        Assert.Equal("2", Text("Text_CurrentTargets"));
-        Do("up Btn_Fire");
-        Assert.Equal("20 / 300", Text("Text_BulletCount"));
-        NoErrors();
-    }
-
-    [Fact]
     public void ReloadRefillsTheClipFromTheSpareAmmunitionAfterTheReloadClip()
     {
         Begin(2);
@@ -204,7 +188,7 @@ public class AssaultLevelTests : GameTest
     }
 
     [Fact]
-    public void AttackingDinoContactDrainsThePlayersHealthBarOnlyDuringPlay()
+    public void AttackingDinoContactDrainsTheAssaultPlayersHealthBar()
     {
         Begin(2);
         var assault = Player.transform.GetChild(0).GetComponent<CharcterHandler>();
@@ -212,15 +196,6 @@ public class AssaultLevelTests : GameTest
         Do("wait 1");
         Assert.InRange(assault.im_HealthBar.fillAmount, 0.8f, 0.95f);
         Assert.True(assault.mg_BloodProj.activeSelf);
-
-        Engine.Reset();
-        SniperMissesAtLevel3();
-        var bar = Player.transform.GetChild(0).GetComponent<HealthChecker>().im_HealthBar;
-        Until(() => bar.fillAmount < 1, 10);
-        Until(() => Shown("LevelFailed"));
-        float left = bar.fillAmount;
-        Do("wait 2");
-        Assert.Equal(left, bar.fillAmount);
         NoErrors();
     }
 

@@ -8,6 +8,11 @@ public class MenuTests : GameTest
 {
     static MenuHandler Menu => MenuHandler._instance;
     static float Alpha(GameObject go) => go.GetComponent<CanvasGroup>().alpha;
+    static void OpenTestSelection()
+    {
+        foreach (Transform panel in Find("Canvas").transform)
+            if (panel.name == "TestSelection") panel.gameObject.SetActive(true);
+    }
     static bool Locked(int level) => Find("Level_" + level).transform.GetChild(2).GetComponent<Image>().enabled;
 
     [Fact]
@@ -36,6 +41,8 @@ public class MenuTests : GameTest
         Assert.False(Shown("SettingsPage") || Shown("StorePage") || Shown("LevelSelection"));
         Assert.True(Sound_Manager._instance.Sound_Menu.isPlaying);
         Assert.Equal(1f, AudioListener.volume);
+        Engine.Run(3);
+        Assert.True(Sound_Manager._instance.Sound_Menu.isPlaying);
         Assert.Contains("RunActions Menu level 1 coins 0", Ads.mlist_Requests);
         NoErrors();
     }
@@ -264,6 +271,8 @@ public class MenuTests : GameTest
     public void TestSelectionLoadsAssaultForEvenAndSniperForOddLevels()
     {
         Load("0_Menu");
+        Assert.False(Shown("Test_4"));
+        OpenTestSelection();
         Do("click Test_4");
         Assert.Equal(4, StaticVariables.mi_CurrentLevel);
         Assert.Equal(2, StaticVariables.mi_Guntype);
@@ -272,6 +281,7 @@ public class MenuTests : GameTest
         Assert.Equal("Assault_Forest", Scene);
 
         Load("0_Menu");
+        OpenTestSelection();
         Do("click Test_7", "wait 3");
         Assert.Equal(7, StaticVariables.mi_CurrentLevel);
         Assert.Equal(1, StaticVariables.mi_Guntype);

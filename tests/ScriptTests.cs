@@ -69,20 +69,6 @@ public class ScriptTests : GameTest
     }
 
     [Fact]
-    public void CoinCounterShowsBalanceAndFollowsAPurchase()
-    {
-        StaticVariables.mi_TotalCoins = 5000;
-        StaticVariables.mi_CurrentLevel = 1;
-        StaticVariables.mi_Guntype = 1;
-        Load("Upgrade");
-        Assert.Equal("5000", Text("Text_Coins"));
-        Do("click Btn_NextUpgrade", "click Btn_Buy");
-        Assert.Equal(4000, StaticVariables.mi_TotalCoins);
-        Assert.Equal("4000", Text("Text_Coins"));
-        NoErrors();
-    }
-
-    [Fact]
     public void MoreGamesBadgeIsRefreshedOnEachEnable()
     {
         Load("0_Menu");

@@ -143,6 +143,12 @@ public class SniperLevelTests : GameTest
         Do("wait 2");
         Assert.Equal(0f, dino.mf_HealthVal);
         Assert.Equal(1, raycastfire._instance.mi_BrainShots);
+
+        // The raptor behind shows its lungs.
+        Do("wait 3");
+        Fire();
+        Do("wait 2");
+        Assert.Equal(1, raycastfire._instance.mi_LungShots);
         NoErrors();
     }
 

@@ -64,8 +64,11 @@ public class UpgradeTests : GameTest
         StaticVariables.mi_TotalCoins = 1000;
         Shop(5, 1);
         Assert.True(Shown("mg_WarnPanel"));
+        Assert.Equal("1000", Text("Text_Coins"));
+        Assert.Equal("1000", Text("Text_SniperCost"));
         Do("click Btn_Buy");
         Assert.False(Shown("Btn_Buy"));
+        Assert.False(Shown("Text_SniperCost"));
         Assert.False(Shown("mg_WarnPanel"));
         Assert.Equal("0", Text("Text_Coins"));
         Engine.Reset();

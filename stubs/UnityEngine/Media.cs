@@ -64,10 +64,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] public int particleCount;
         [NonSerialized] public bool isPlaying;
         public void Play() => isPlaying = true;
-        public void Emit(int count) => particleCount += count;
+        public void Emit(int count) { }
     }
 
     public static class AudioListener
