@@ -54,7 +54,7 @@ public static class LevelScene
     {
         [1] = new[] { D(40), D(55) },
         [3] = new[] { D(45, Act.AttackPlayer), D(60, Act.AttackPlayer) },
-        [5] = new[] { new Dino { z = 45, brain = true }, new Dino { z = 52, lungs = true }, new Dino { z = 60, heart = true } },
+        [5] = new[] { new Dino { z = 30, brain = true }, new Dino { x = 5, z = 30, lungs = true }, new Dino { x = -5, z = 30, heart = true } },
         [8] = new[] { D(45), new Dino { x = -8, z = 55 }, new Dino { x = 8, z = 65 } },
         [10] = new[] { D(50, Act.AttackPlayer, name: "TRex"), D(70, Act.AttackPlayer, name: "TRex") },
         [13] = new[] { new Dino { name = "Pteranodon", z = 40, flying = true }, D(55) },

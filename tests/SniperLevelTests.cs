@@ -138,17 +138,18 @@ public class SniperLevelTests : GameTest
         Assert.True(GameManager._instance.mb_XRayOn);
         Assert.True(brain.activeSelf);
 
+        // The lung raptor stands to its right and the heart raptor to its left: look at each in turn.
         var dino = Dinos[0];
         Fire();
-        Do("wait 2");
+        Do("mouse 640 360 690 360", "wait 1.3");
         Assert.Equal(0f, dino.mf_HealthVal);
         Assert.Equal(1, raycastfire._instance.mi_BrainShots);
-
-        // The raptor behind shows its lungs.
-        Do("wait 3");
+        Fire();
+        Do("mouse 640 360 557 360", "wait 1.3");
+        Assert.Equal(1, raycastfire._instance.mi_LungShots);
         Fire();
         Do("wait 2");
-        Assert.Equal(1, raycastfire._instance.mi_LungShots);
+        Assert.Equal(1, raycastfire._instance.mi_HeartShots);
         NoErrors();
     }
 
