@@ -28,6 +28,7 @@ public class AssaultMovement : MonoBehaviour {
 	{
 		if(Input.GetKeyDown(KeyCode.H))
 		{
+			Take_Rotation();
 			// The 0.0001 s repeat effectively runs MovetoPos every frame until it cancels itself.
 			InvokeRepeating("MovetoPos" , 0.1f , 0.0001f);
 		}

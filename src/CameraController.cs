@@ -188,9 +188,8 @@ public class CameraController : MonoBehaviour
 			this.FinalRotWithLerp.y = Mathf.Lerp(this.FinalRotWithLerp.y, this.rotationY,Time.deltaTime* 2);
 			this.FinalRotWithLerp.z = 0;
 			
-			// Angles are applied only for modes 1 and 3; in tilt mode (2) they are computed but
-			// never reach the transform.
-			if(GameVar.GameControlles==3)
+			// Angles are applied in every mode: touch (3), tilt (2) and mouse (1).
+			if(GameVar.GameControlles==3 || GameVar.GameControlles==2)
 			{
 			Vector3 vector = new Vector3(-this.FinalRotWithLerp.y + this.extraXVal, this.FinalRotWithLerp.x + this.extraYVal, 0f);
 			base.transform.localEulerAngles = vector;

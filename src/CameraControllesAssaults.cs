@@ -40,7 +40,7 @@ public class CameraControllesAssaults : MonoBehaviour
 	public Texture Tex_Zoom2;
 	public  bool Ignorenow = false;
 	/// <summary>
-	/// Ignorevalue holds the touch index on the joystick, or -1 when there is none.
+	/// Ignorevalue holds the fingerId of the touch on the joystick, or -1 when there is none.
 	/// </summary>
 	public static int CamerafingerId= -1;
 	private int Ignorevalue = -1;
@@ -85,15 +85,10 @@ public class CameraControllesAssaults : MonoBehaviour
 
 	Vector2 checkmagnitude;
 
-	private void Update()
-	{
-		
-
-	}
 	/// <summary>
-	/// Look runs in FixedUpdate, so it is applied at the physics rate, not once per frame.
+	/// Look runs once per frame, so each frame's touch delta is applied exactly once.
 	/// </summary>
-	private void FixedUpdate()
+	private void Update()
 	{
 		
 		
@@ -120,15 +115,14 @@ public class CameraControllesAssaults : MonoBehaviour
 						// ignored so it does not also turn the camera.
 						if(results[j].gameObject.transform.name.Contains("Joystick") || results[j].gameObject.transform.name.Contains("Handle"))
 						{
-							Ignorevalue = i;
+							Ignorevalue = Input.GetTouch(i).fingerId;
 							break;
 						}
 					}
 				}
 
-				// Note the marking is by touch index, so if an earlier finger lifts, indices shift
-				// and another finger may be skipped.
-				if(i != Ignorevalue)
+				// The mark follows the finger, not its index, which shifts when an earlier finger lifts.
+				if(Input.GetTouch(i).fingerId != Ignorevalue)
 				{
 					screenSize = Mathf.Max(Screen.width, Screen.height);
 
@@ -146,7 +140,7 @@ public class CameraControllesAssaults : MonoBehaviour
 				}
 
 				// The ignore mark is cleared once that finger ends or is cancelled.
-				if(Ignorevalue == i && Ignorevalue >= 0 )
+				if(Ignorevalue == Input.GetTouch(i).fingerId && Ignorevalue >= 0 )
 				{
 					if(Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
 					{

@@ -15,6 +15,10 @@ public class CharcterHandler : MonoBehaviour
     public GameObject mg_BloodPart;
 
 	public Collider _col;
+	// Each physics step runs before its trigger calls, so _col holds only an attacker still in contact.
+	void FixedUpdate(){
+		_col = null;
+	}
     void OnTriggerStay(Collider _obj)
     {
         if (GameManager._instance.m_GameState != GameManager.e_GameState.GamePlay)

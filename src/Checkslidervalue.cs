@@ -5,13 +5,13 @@ public class Checkslidervalue : MonoBehaviour {
     public UnityEngine.UI.Slider _Slidervalue;
 	// Use this for initialization
 	void Awake () {
-        // GetInt returns 0 when nothing is saved, which replaces the default of 5.
-        Sensitivityvalue = PlayerPrefs.GetInt(StaticVariables.Sensitivityvalue);
+        // Until a value is saved, the default of 5 holds.
+        Sensitivityvalue = PlayerPrefs.GetInt(StaticVariables.Sensitivityvalue, 5);
 	}
     void OnEnable()
     {       
-        _Slidervalue.value = PlayerPrefs.GetInt(StaticVariables.Sensitivityvalue);
-        Sensitivityvalue = PlayerPrefs.GetInt(StaticVariables.Sensitivityvalue);
+        _Slidervalue.value = PlayerPrefs.GetInt(StaticVariables.Sensitivityvalue, 5);
+        Sensitivityvalue = PlayerPrefs.GetInt(StaticVariables.Sensitivityvalue, 5);
     }
     public void CheckSlidervaluefunc()
     {

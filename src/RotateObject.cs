@@ -15,6 +15,6 @@ public class RotateObject : MonoBehaviour {
     {
        // Rotates about the object's own up axis at RoteationSpeed degrees per second; mb_ZAxis is
        // not read.
-       transform.Rotate(transform.up * RoteationSpeed * Time.deltaTime);        // Default rotation for arrows
+       transform.Rotate(Vector3.up * RoteationSpeed * Time.deltaTime);        // Default rotation for arrows
     }
 }

@@ -40,13 +40,12 @@ public class ZoomScript : MonoBehaviour
 		
 			if(Pos_Touch.y<=Height_Max && Pos_Touch.y >= Height_Min)
 			{
-				// Zoom uses the slider's position before it moves to the new point, so it lags one
-				// frame.
-				ZoomValue=(int)(((SliderObj.transform.position.y-Height_Min)/Height_Total ) *Height_Max*10 *2);
-				CameraController.myScript.ExtraZoom();
 				// Pointer y is a viewport value (0 to 1) written straight into the world position,
 				// with z fixed at 10.
 				SliderObj.transform.position=new Vector3(SliderObj.transform.position.x,Pos_Touch.y,10);
+				// Zoom follows the slider's new position.
+				ZoomValue=(int)(((SliderObj.transform.position.y-Height_Min)/Height_Total ) *Height_Max*10 *2);
+				CameraController.myScript.ExtraZoom();
 			}
 			
 			// Releasing the button ends the drag until something enables it again.

@@ -233,7 +233,7 @@ public class genericShooter : MonoBehaviour
             fire();
         }
 
-        if (Is_Fire && Is_ReadyShoot)
+        if (Is_Fire && Is_ReadyShoot && canfire)
         {
             //autofire check
             fire();
@@ -327,7 +327,8 @@ public class genericShooter : MonoBehaviour
 
     public void CheckFire(bool Is_FireInput)
     {
-        if (canfire && !isreloading)
+        // A release always counts, so fire never stays held after running or a reload.
+        if (canfire && !isreloading || !Is_FireInput)
         {
             Is_Fire = Is_FireInput;
         }
@@ -384,6 +385,8 @@ public class genericShooter : MonoBehaviour
 
             //get the audiotime to resume sync
             var temp = audioTime;
+            // A resumed reload (see onstart) has already moved its rounds.
+            var resumed = isreloading;
 
             //get the realanimation time to resume sync
             var realtime = GetComponent<Animation>()[reloadAnim.name].length * frame;
@@ -401,9 +404,12 @@ public class genericShooter : MonoBehaviour
             //clamp the value
             ammoToReload = Mathf.Clamp(ammoToReload, ammoToReload, ammo);
 
-            ammo -= ammoToReload;
-            // This adds to what is left in the clip rather than setting the clip to a fixed size.
-            currentammo += ammoToReload;
+            if (!resumed)
+            {
+                ammo -= ammoToReload;
+                // This adds to what is left in the clip rather than setting the clip to a fixed size.
+                currentammo += ammoToReload;
+            }
         }
     }
 

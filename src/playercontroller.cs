@@ -151,6 +151,8 @@ public class playercontroller : MonoBehaviour
 					animator.SetBool ("jump", true);
 				} else {
 					animator.SetBool ("jump", false);
+					// On the ground the fall speed starts again from one step of gravity.
+					moveDirection.y = -gravity * Time.deltaTime;
 				}
 				//footsteps;
 				if (mag >= 0.25f && !myAudioSource.isPlaying && Time.time > nextstep) {

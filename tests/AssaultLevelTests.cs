@@ -158,19 +158,36 @@ public class AssaultLevelTests : GameTest
     {
         Load("0_Menu");
         Begin(7);
+        var look = CameraControllesAssaults.myScript;
         Do("touch 640 360 840 360");
-        float low = CameraControllesAssaults.myScript.rotationX;
-        Assert.True(low > 0);
+        float low = look.rotationX;
+        // Every frame's delta counts: 200 pixels over an 8-inch screen at the default sensitivity.
+        Assert.Equal(200 / 8f, low, 3);
         Assert.InRange(Camera.main.transform.eulerAngles.y, low / 2, low);
         Do("touch 200 200 400 200");
-        Assert.Equal(low, CameraControllesAssaults.myScript.rotationX);
+        Assert.Equal(low, look.rotationX);
+
+        // The joystick finger is the second touch; once the first lifts, it still turns nothing.
+        Touches((0, 640, 360, 0, TouchPhase.Began), (1, 200, 200, 0, TouchPhase.Began));
+        Touches((0, 640, 360, 0, TouchPhase.Ended), (1, 200, 200, 0, TouchPhase.Stationary));
+        float at = look.rotationX;
+        Touches((1, 400, 200, 200, TouchPhase.Moved));
+        Assert.Equal(at, look.rotationX);
 
         Load("0_Menu");
         Do("click Btn_Settings", "slide Slider_Sensitivity 10");
         Begin(7);
         Do("touch 640 360 840 360");
-        Assert.Equal(12 * low, CameraControllesAssaults.myScript.rotationX, 3);
+        Assert.Equal(6 * low, CameraControllesAssaults.myScript.rotationX, 3);
         NoErrors();
+    }
+
+    /// <summary>One frame with these fingers: id, position, delta x and phase.</summary>
+    static void Touches(params (int id, float x, float y, float dx, TouchPhase phase)[] fingers)
+    {
+        Input.SetTouches(Array.ConvertAll(fingers, f => new Touch { fingerId = f.id, position = new Vector2(f.x, f.y), deltaPosition = new Vector2(f.dx, 0), phase = f.phase }));
+        Engine.Frame();
+        Input.SetTouches();
     }
 
     [Fact]
@@ -196,6 +213,11 @@ public class AssaultLevelTests : GameTest
         Do("wait 1");
         Assert.InRange(assault.im_HealthBar.fillAmount, 0.8f, 0.95f);
         Assert.True(assault.mg_BloodProj.activeSelf);
+        Assert.True(assault.mg_BloodPart.activeSelf);
+
+        // Once the attackers are shot, the blood particles stop.
+        Do("down Btn_Fire", "up Btn_Fire");
+        Assert.False(assault.mg_BloodPart.activeSelf);
         NoErrors();
     }
 

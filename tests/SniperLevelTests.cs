@@ -232,6 +232,28 @@ public class SniperLevelTests : GameTest
         Assert.Equal(look._targetZoomVal - ZoomScript.myScript.ZoomValue, CameraController._targetFieldOfView);
         Do("key Z");
         Assert.Equal(40f, CameraController._targetFieldOfView);
+
+        // Tilt control turns the camera too.
+        GameVar.GameControlles = 2;
+        Input.acceleration = new Vector3(1, -0.35f, 0);
+        float yaw = look.transform.localEulerAngles.y;
+        Do("wait 1");
+        Assert.True(look.transform.localEulerAngles.y > yaw + 5);
+        NoErrors();
+    }
+
+    [Fact]
+    public void HeldFireStopsWhileRunningAndItsReleaseCounts()
+    {
+        Begin(8);
+        var shooter = genericShooter.myScript;
+        Do("mouse 640 360 1260 360", "down Btn_Fire");
+        int ammo = shooter.currentammo;
+        Do("drag Joystick 0 1", "wait 2");
+        Assert.True(Find<playercontroller>("Player").running);
+        Assert.Equal(ammo, shooter.currentammo);
+        Do("up Btn_Fire", "up Joystick", "wait 3");
+        Assert.Equal(ammo, shooter.currentammo);
         NoErrors();
     }
 
