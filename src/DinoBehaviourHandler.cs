@@ -190,7 +190,7 @@ public class DinoBehaviourHandler : MonoBehaviour
 				isAttack = false;
 				m_DinoState = e_DinoState.Run;
 				m_Agent.speed = mf_RunSpeed;
-			} else if ((m_Agent.remainingDistance <= 0)
+			} else if ((m_Agent.remainingDistance <= mf_DistoAttack)
 			           && !isAttack) {
 				m_Agent.speed = 0.0f;
 				isAttack = true;
@@ -265,6 +265,9 @@ public class DinoBehaviourHandler : MonoBehaviour
 		}
 		if (mf_HealthVal > 0) {
 			mf_HealthVal -= _val;
+		} else {
+			// A dead dino dies only once.
+			return;
 		}
 
 		if (mf_HealthVal <= 0) {
@@ -447,16 +450,24 @@ public class DinoBehaviourHandler : MonoBehaviour
 	public void Call_SlowMotion (bool _status)
 	{
 		if (_status) {
-			// When slow motion ends, only Walk and Run get their speeds back. Other states keep
-			// the agent speed they had.
+			// When slow motion ends, Walk and Run get their speeds back; the other states stand
+			// still.
 			m_Animator.speed = 0.5f;
-			m_Agent.speed = 1.0f;
+			if (!Is_FlyingDino) {
+				m_Agent.speed = 1.0f;
+			}
 		} else {
 			m_Animator.speed = 1.0f;
+			// A flying dino has no agent.
+			if (Is_FlyingDino) {
+				return;
+			}
 			if (m_DinoState == e_DinoState.Walk) {
 				m_Agent.speed = mf_WalkSpeed;
 			} else if (m_DinoState == e_DinoState.Run) {
 				m_Agent.speed = mf_RunSpeed;
+			} else {
+				m_Agent.speed = 0.0f;
 			}
 		}
 	}

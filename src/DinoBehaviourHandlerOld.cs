@@ -193,6 +193,9 @@ public class DinoBehaviourHandlerOld : MonoBehaviour {
 			return;
 		if(mf_HealthVal > 0){
 			mf_HealthVal -= _val;
+		}else{
+			// A dead creature dies only once.
+			return;
 		}
 		if(mf_HealthVal <= 0){
 			mf_HealthVal							= 0;
@@ -214,7 +217,8 @@ public class DinoBehaviourHandlerOld : MonoBehaviour {
 					if((Camera.main.GetComponent<BleedBehavior>())){
 						(Camera.main.GetComponent<BleedBehavior>()).enabled		= false;
 					}
-					StopCoroutine("Check_FlyingBehavior");
+					// Its attack routine was started from an IEnumerator, which only this stops.
+					StopAllCoroutines();
 					gameObject.AddComponent<Rigidbody>();
 
 				}
@@ -251,7 +255,8 @@ public class DinoBehaviourHandlerOld : MonoBehaviour {
 					if((Camera.main.GetComponent<BleedBehavior>())){
 						(Camera.main.GetComponent<BleedBehavior>()).enabled		= false;
 					}
-					StopCoroutine("Check_FlyingBehavior");
+					// Its attack routine was started from an IEnumerator, which only this stops.
+					StopAllCoroutines();
 					gameObject.AddComponent<Rigidbody>();
 
 				}
@@ -341,7 +346,7 @@ public class DinoBehaviourHandlerOld : MonoBehaviour {
 	/// <summary>
 	/// One cycle: attack, wait _delay, start bleeding, fly ping-pong to mt_FlyPos, wait 3 s, stop
 	/// bleeding, turn, wait 3 s, then restart with a 1 s delay. With _delay 2, the third attack
-	/// fails the level 16 s after the first call.
+	/// fails the level 16 s after the first call and ends the routine.
 	/// </summary>
 	public IEnumerator Check_FlyingBehavior(float _delay){
 		if(mf_HealthVal > 0){
@@ -355,6 +360,7 @@ public class DinoBehaviourHandlerOld : MonoBehaviour {
 			if(_iAttackCount >= 3){
 				StopCoroutine("Check_FlyingBehavior");
 				GameManager._instance.Call_LF();
+				yield break;
 			}
 
 			iTween.MoveTo(gameObject, iTween.Hash("position", mt_FlyPos.position, "time", 3, "easetype", iTween.EaseType.linear,"looptype", iTween.LoopType.pingPong));

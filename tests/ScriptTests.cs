@@ -188,6 +188,21 @@ public class ScriptTests : GameTest
         Assert.Equal(GameManager.e_GameState.GamePlay, State);
         Engine.Run(1f);
         Assert.Equal(GameManager.e_GameState.LF, State);
+        var at = d.transform.position;
+        Engine.Run(3f);
+        Assert.Equal(at, d.transform.position);
+
+        // A head shot while it waits to strike ends the routine.
+        Engine.Reset();
+        Begin(1);
+        d = OldDino(20, Old.e_DinoBihaviour.AttacktoPlayer, flying: true);
+        Engine.Frame();
+        d.StartCoroutine(d.Check_FlyingBehavior(2));
+        Engine.Run(1f);
+        d.Apply_Damage(100, 0);
+        Engine.Run(2f);
+        Assert.Equal(Old.e_DinoState.Died_H, d.m_DinoState);
+        Assert.False(Camera.main.GetComponent<BleedBehavior>().enabled);
         NoErrors();
     }
 

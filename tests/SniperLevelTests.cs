@@ -79,6 +79,34 @@ public class SniperLevelTests : GameTest
     }
 
     [Fact]
+    public void ASecondHitOnADeadDinoCountsNoSecondTarget()
+    {
+        Begin(1);
+        var first = Dinos[0];
+        first.Apply_Damage(100, 0);
+        first.Apply_Damage(100, 0);
+        Assert.Equal("1", Text("Text_CurrentTargets"));
+        Assert.Equal(GameManager.e_GameState.GamePlay, GameManager._instance.m_GameState);
+        NoErrors();
+    }
+
+    [Fact]
+    public void DinoAttackingOthersStopsAtItsAttackDistance()
+    {
+        Begin(1);
+        var dino = Dinos[0];
+        dino.m_DinoBihaviour = DinoBehaviourHandler.e_DinoBihaviour.AttackOthers;
+        dino.AttackOthersObj = new GameObject("Prey");
+        dino.AttackOthersObj.transform.position = new Vector3(0, 0, 20);
+        GameManager._instance.scr_LevelInfo.Make_AllDinoAlert();
+        for (int i = 0; i < 600 && dino.m_DinoState != DinoBehaviourHandler.e_DinoState.Attack; i++) Engine.Frame();
+        Engine.Run(1);
+        Assert.Equal(DinoBehaviourHandler.e_DinoState.Attack, dino.m_DinoState);
+        Assert.InRange(dino.m_Agent.remainingDistance, 2f, 3f);
+        NoErrors();
+    }
+
+    [Fact]
     public void DinoThatRunsAwayFailsLevelAndFailPays50()
     {
         Begin(1);
@@ -260,12 +288,14 @@ public class SniperLevelTests : GameTest
     [Fact]
     public void FlyingDinoFollowsPathAndFallsWhenShot()
     {
+        Load("0_Menu");
         Begin(13);
         var bird = Dinos[0];
         Assert.True(bird.Is_FlyingDino);
         Assert.Equal(-5f, bird.transform.position.x, 1);
         Assert.Equal(40f, bird.transform.position.z, 1);
-        Do("wait 1");
+        Do("click Btn_SlowMotion");
+        Assert.Equal(0.5f, bird.m_Animator.speed);
         Fire();
         for (int i = 0; i < 600 && !bird.GetComponent<Rigidbody>(); i++) Engine.Frame();
         Assert.NotNull(bird.GetComponent<Rigidbody>());

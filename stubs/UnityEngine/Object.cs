@@ -260,6 +260,7 @@ namespace UnityEngine
         /// started from an IEnumerator, the only kind this stand-in starts, go on.
         /// </summary>
         public void StopCoroutine(string methodName) { }
+        public void StopAllCoroutines() => Engine.s_Coroutines.RemoveAll(c => c.owner == this);
 
         public static void print(object message) => Debug.Log(message);
     }
