@@ -8,11 +8,11 @@ using static Build;
 
 public static class MenuScenes
 {
-    /// <summary>The ad service and the sounds, created once and kept across scenes.</summary>
-    static void Services()
+    /// <summary>The ad service, created once and kept across scenes, and the sounds, which the menu scene holds each time it loads.</summary>
+    static void Services(bool menu = false)
     {
         if (!AdManager.instance) Obj("AdManager").Add<AdManager>();
-        if (!Sound_Manager._instance)
+        if (menu || !Sound_Manager._instance)
         {
             var sounds = Obj("Sound_Manager");
             var manager = sounds.Add<Sound_Manager>();
@@ -51,7 +51,7 @@ public static class MenuScenes
 
     public static void Menu()
     {
-        Services();
+        Services(true);
         var canvas = Canvas();
         var menu = canvas.Add<MenuHandler>();
         Action<string> click = menu.OnBtnClick;

@@ -139,7 +139,8 @@ public class InGameUIHandler : MonoBehaviour {
 			mg_LC.Call_TweenIn ();
 
 			// Stats are filled one second later, so the count-up starts after the panel has
-			// tweened in.
+			// tweened in. The double-reward offer waits for the reward it doubles.
+			mg_BtnDbleReward.GetComponent<Button> ().interactable = false;
 			Invoke ("Show_LCProperties", 1f);
 			break;
 
@@ -239,7 +240,9 @@ public class InGameUIHandler : MonoBehaviour {
 					iTween.Stop (im_XRayFill.gameObject);
 				} else if (!GameManager._instance.mb_XRayOn) {
 					GameManager._instance.scr_LevelInfo.Call_XRayMode (true);
-					// Starts draining from the current fill; DisableXRay runs when it reaches 0.
+					// A refill still running stops; the drain starts from the current fill and
+					// DisableXRay runs when it reaches 0.
+					iTween.Stop (im_XRayFill.gameObject);
 					Fill_XRay (true, im_XRayFill.fillAmount);
 					Camera.main.GetComponent<CameraFilterPack_Colors_Adjust_ColorRGB> ().enabled = true;
 				}
@@ -420,8 +423,9 @@ public class InGameUIHandler : MonoBehaviour {
 	{
 		Debug.Log ("---- Disabled SlowMO");
 		mg_BtnSlowMo.GetComponent<Button> ().interactable = true;
-		im_SlowMotion.gameObject.SetActive (false);
-		mg_GetSlowmotion.SetActive (true);
+		// The meter is full again for a charge still held; with none, the video offer shows.
+		im_SlowMotion.fillAmount = 1f;
+		Check_SlowMotionStatus ();
 		GameManager._instance.scr_LevelInfo.Disable_SlowMotion ();
 	}
 
@@ -492,6 +496,7 @@ public class InGameUIHandler : MonoBehaviour {
 
 		StaticVariables.mi_TotalCoins += _iLevelRewards;
 		_iTotalRewards = StaticVariables.mi_TotalCoins;
+		mg_BtnDbleReward.GetComponent<Button> ().interactable = true;
 
 		// The tweens overwrite the stored counts as they run, so read them before this point.
 		iTween.ValueTo (Text_Headshots.gameObject, iTween.Hash ("from", 0, "to", _iHeadshots, "onupdate", "SetHeadshot", "Time", 0.1f, "easeType", iTween.EaseType.linear, "delay", 0,"onupdatetarget", gameObject));
@@ -539,8 +544,8 @@ public class InGameUIHandler : MonoBehaviour {
 
 	void IncScore(int _val)
 	{
-		_iLevelRewards = _val;
-		Text_LevelRewards.text = ""+_iLevelRewards;
+		// Only the text counts up; the stored reward stays whole for the double-reward offer.
+		Text_LevelRewards.text = ""+_val;
 	}
 
 	void IncTotalScore(int _val)
@@ -598,8 +603,8 @@ public class InGameUIHandler : MonoBehaviour {
 	public void Show_Alert()
 	{
 		mg_AlertMsg.SetActive (true);
-		// The alert hides itself after 5 s. Calling this again schedules another hide, so an
-		// earlier hide can close the newer alert early.
+		// The alert hides itself 5 s after the latest call; an earlier hide is cancelled.
+		CancelInvoke ("Disable_Alert");
 		Invoke ("Disable_Alert",5f);
 	}
 	void Disable_Alert()

@@ -27,13 +27,19 @@ public class Sound_Manager : MonoBehaviour
     public List<AudioSource> mlist_Sounds = new List<AudioSource>();
 
     /// <summary>
-    /// Persists across scenes; every child must hold an AudioSource for Stop_AllSounds.
+    /// Persists across scenes; every child must hold an AudioSource for Stop_AllSounds. A copy that
+    /// a scene brings while one is kept removes itself.
     /// </summary>
     void Awake()
     {
         if (_instance == null)
         {
             _instance = this;
+        }
+        else if (_instance != this)
+        {
+            Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(this);

@@ -235,14 +235,15 @@ public class UpgradeManager : MonoBehaviour
 
 			if (StaticVariables.mi_Guntype == 1)
 			{
-				if (mi_GunID!=0){
+				// IDs are 1-based, so Prev stops at 1 even before the refresh hides it.
+				if (mi_GunID > 1){
 					mi_GunID--;
 
 					SelectGun (mi_GunID);
 				}
 			} else
 			{
-				if (mi_GunID != 0)
+				if (mi_GunID > 1)
 				{
 					mi_GunID--;
 					SelectGun (mi_GunID);

@@ -44,6 +44,12 @@ public class MenuTests : GameTest
         Engine.Run(3);
         Assert.True(Sound_Manager._instance.Sound_Menu.isPlaying);
         Assert.Contains("RunActions Menu level 1 coins 0", Ads.mlist_Requests);
+
+        // Loaded again, the menu's own sound manager leaves the kept one alone.
+        Sound_Manager._instance.name = "KeptSounds";
+        Load("0_Menu");
+        Assert.Null(Find("Sound_Manager"));
+        Assert.True(Sound_Manager._instance.Sound_Menu.isPlaying);
         NoErrors();
     }
 

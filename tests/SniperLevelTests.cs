@@ -312,8 +312,11 @@ public class SniperLevelTests : GameTest
         Load("0_Menu");
         Begin(16);
         Fire();
-        Do("wait 8");
-        Assert.True(Shown("LevelComplete"));
+        for (int i = 0; i < 600 && !Shown("LevelComplete"); i++) Engine.Frame();
+        // Not offered before the reward is known; then asked while it still counts up.
+        Do("click Btn_DbleReward");
+        Assert.DoesNotContain(Ads.mlist_Requests, r => r.StartsWith("ShowRewardVideo"));
+        Engine.Run(0.5f);
         Assert.Equal(2100, StaticVariables.mi_TotalCoins);
         Do("click Btn_DbleReward");
         Assert.Contains("ShowRewardVideo 2100 DoubleCoins", Ads.mlist_Requests);

@@ -54,6 +54,15 @@ public class UpgradeTests : GameTest
         Do("click Btn_PrevUpgrade");
         Assert.Equal("Sentinel", Text("Text_SniperGunName"));
         Assert.True(Shown("Btn_NextUpgrade") && Shown("Btn_PrevUpgrade"));
+
+        // Two quick taps from gun 2 stop at gun 1.
+        Do("click Btn_PrevUpgrade", "click Btn_PrevUpgrade");
+        var prev = Find<Button>("Btn_PrevUpgrade");
+        prev.onClick.Invoke();
+        prev.onClick.Invoke();
+        Engine.Run(1);
+        Assert.Equal("Hunter", Text("Text_SniperGunName"));
+        Assert.False(Shown("Btn_PrevUpgrade"));
         NoErrors();
     }
 
