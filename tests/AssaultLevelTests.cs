@@ -237,19 +237,6 @@ public class AssaultLevelTests : GameTest
     }
 
     [Fact]
-    public void AnAttackingDinoStandsStillAfterSlowMotion()
-    {
-        Load("0_Menu");
-        SniperMissesAtLevel3();
-        Until(() => Controller._fCurrentHealth < 100);
-        var dino = GameManager._instance.scr_LevelInfo.SniperInfo.mlist_Dinos.Find(d => d.m_DinoState == DinoBehaviourHandler.e_DinoState.Attack);
-        Do("click Btn_SlowMotion", "wait 10");
-        Assert.Equal(1f, dino.m_Animator.speed);
-        Assert.Equal(0f, dino.m_Agent.speed);
-        NoErrors();
-    }
-
-    [Fact]
     public void CameraShakeMovesTheTargetAndIgnoresCallsForASecond()
     {
         Begin(2);

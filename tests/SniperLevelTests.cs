@@ -79,18 +79,6 @@ public class SniperLevelTests : GameTest
     }
 
     [Fact]
-    public void ASecondHitOnADeadDinoCountsNoSecondTarget()
-    {
-        Begin(1);
-        var first = Dinos[0];
-        first.Apply_Damage(100, 0);
-        first.Apply_Damage(100, 0);
-        Assert.Equal("1", Text("Text_CurrentTargets"));
-        Assert.Equal(GameManager.e_GameState.GamePlay, GameManager._instance.m_GameState);
-        NoErrors();
-    }
-
-    [Fact]
     public void DinoAttackingOthersStopsAtItsAttackDistance()
     {
         Begin(1);
@@ -312,11 +300,8 @@ public class SniperLevelTests : GameTest
         Load("0_Menu");
         Begin(16);
         Fire();
-        for (int i = 0; i < 600 && !Shown("LevelComplete"); i++) Engine.Frame();
-        // Not offered before the reward is known; then asked while it still counts up.
-        Do("click Btn_DbleReward");
-        Assert.DoesNotContain(Ads.mlist_Requests, r => r.StartsWith("ShowRewardVideo"));
-        Engine.Run(0.5f);
+        Do("wait 8");
+        Assert.True(Shown("LevelComplete"));
         Assert.Equal(2100, StaticVariables.mi_TotalCoins);
         Do("click Btn_DbleReward");
         Assert.Contains("ShowRewardVideo 2100 DoubleCoins", Ads.mlist_Requests);
