@@ -50,8 +50,7 @@ public class CameraController : MonoBehaviour
 	
 	private void Start()
 	{	
-		Vector3 vector = new Vector3(- this.rotationY + this.extraXVal, this.rotationX + this.extraYVal, 0f);
-		base.transform.localEulerAngles = vector;
+		base.transform.localEulerAngles = new Vector3(- this.rotationY + this.extraXVal, this.rotationX + this.extraYVal, 0f);
 		// Static target FOV and speed are shared by every instance; both reset to 60 and 20 each
 		// time one starts.
 		CameraController._targetFieldOfView = 60f;
@@ -98,16 +97,16 @@ public class CameraController : MonoBehaviour
 						this.secondPoint = Input.mousePosition;
 						// Drag scale shrinks with FOV: at FOV 20 a full-width drag turns 180 *
 						// 20/80 = 45 degrees, so zoomed aiming is finer.
-						float num = 80f;
+						float referenceFov = 80f;
 						
 						
 						// Angles are measured from where the press began (xTemp/yTemp), not
 						// accumulated per frame, so a drag never drifts.
-						float lhs = this.xTemp + (this.secondPoint.x - this.firstPoint.x) * 180f / (float)Screen.width * (CameraController._targetFieldOfView / num);
-						float lhs2 = this.yTemp + (this.secondPoint.y - this.firstPoint.y) * 90f / (float)Screen.height * (CameraController._targetFieldOfView / num);
+						float dragX = this.xTemp + (this.secondPoint.x - this.firstPoint.x) * 180f / Screen.width * (CameraController._targetFieldOfView / referenceFov);
+						float dragY = this.yTemp + (this.secondPoint.y - this.firstPoint.y) * 90f / Screen.height * (CameraController._targetFieldOfView / referenceFov);
 						// Clamp limits shift slightly with FOV (FOV/80, e.g. 0.75 at 60).
-						this.rotationX = Mathf.Clamp(lhs, this._minXAngle + CameraController._targetFieldOfView / num, this._maxXAngle + CameraController._targetFieldOfView / num);
-						this.rotationY = Mathf.Clamp(lhs2, this._minYAngle + CameraController._targetFieldOfView / num, this._maxYAngle + CameraController._targetFieldOfView / num);
+						this.rotationX = Mathf.Clamp(dragX, this._minXAngle + CameraController._targetFieldOfView / referenceFov, this._maxXAngle + CameraController._targetFieldOfView / referenceFov);
+						this.rotationY = Mathf.Clamp(dragY, this._minYAngle + CameraController._targetFieldOfView / referenceFov, this._maxYAngle + CameraController._targetFieldOfView / referenceFov);
 						
 						
 					}	
@@ -159,15 +158,15 @@ public class CameraController : MonoBehaviour
 						{
 							
 							this.secondPoint = Input.GetTouch(0).position;
-							float num = 40f;
+							float referenceFov = 40f;
 							
-							float num2 = this.xTemp + (this.secondPoint.x - this.firstPoint.x) * 180f / (float)Screen.width * (CameraController._targetFieldOfView / num );
-							float num3 = this.yTemp + (this.secondPoint.y - this.firstPoint.y) * 90f / (float)Screen.height * (CameraController._targetFieldOfView / num );
+							float dragX = this.xTemp + (this.secondPoint.x - this.firstPoint.x) * 180f / Screen.width * (CameraController._targetFieldOfView / referenceFov );
+							float dragY = this.yTemp + (this.secondPoint.y - this.firstPoint.y) * 90f / Screen.height * (CameraController._targetFieldOfView / referenceFov );
 							
 							// Horizontal turn is left unclamped in this mode; only pitch is
 							// limited.
-							this.rotationX = num2;
-							this.rotationY = Mathf.Clamp(num3, this._minYAngle + CameraController._targetFieldOfView / num , this._maxYAngle + CameraController._targetFieldOfView / 20f);
+							this.rotationX = dragX;
+							this.rotationY = Mathf.Clamp(dragY, this._minYAngle + CameraController._targetFieldOfView / referenceFov , this._maxYAngle + CameraController._targetFieldOfView / 20f);
 						
 							
 						}
@@ -191,14 +190,12 @@ public class CameraController : MonoBehaviour
 			// Angles are applied in every mode: touch (3), tilt (2) and mouse (1).
 			if(GameVar.GameControlles==3 || GameVar.GameControlles==2)
 			{
-			Vector3 vector = new Vector3(-this.FinalRotWithLerp.y + this.extraXVal, this.FinalRotWithLerp.x + this.extraYVal, 0f);
-			base.transform.localEulerAngles = vector;
+			base.transform.localEulerAngles = new Vector3(-this.FinalRotWithLerp.y + this.extraXVal, this.FinalRotWithLerp.x + this.extraYVal, 0f);
 			}
 			if(GameVar.GameControlles==1)
 			{
 				
-			Vector3 vector = new Vector3(-this.FinalRotWithLerp.y + this.extraXVal, this.FinalRotWithLerp.x + this.extraYVal, 0f);
-			base.transform.localEulerAngles = vector;
+			base.transform.localEulerAngles = new Vector3(-this.FinalRotWithLerp.y + this.extraXVal, this.FinalRotWithLerp.x + this.extraYVal, 0f);
 			}
 			
 			

@@ -66,8 +66,7 @@ public class CameraControllesAssaults : MonoBehaviour
 	
 	private void Start()
 	{
-		Vector3 vector = new Vector3(- this.rotationY + this.extraXVal, this.rotationX + this.extraYVal, 0f);
-		base.transform.localEulerAngles = vector;
+		base.transform.localEulerAngles = new Vector3(- this.rotationY + this.extraXVal, this.rotationX + this.extraYVal, 0f);
 		CameraControllesAssaults._targetFieldOfView = 60f;
 		CameraControllesAssaults.speed = 20f;
 		this._targetCamera = base.GetComponent<Camera>();
@@ -162,8 +161,7 @@ public class CameraControllesAssaults : MonoBehaviour
 		FinalRotWithLerp.y = Mathf.Lerp(FinalRotWithLerp.y, rotationY,Time.deltaTime* 4);
 		FinalRotWithLerp.z = 0;
 		
-		Vector3 vector =new Vector3(-FinalRotWithLerp.y + extraXVal, FinalRotWithLerp.x + extraYVal, 0f);
-		base.transform.localEulerAngles = vector;
+		base.transform.localEulerAngles = new Vector3(-FinalRotWithLerp.y + extraXVal, FinalRotWithLerp.x + extraYVal, 0f);
 		
 	}
 
