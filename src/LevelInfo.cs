@@ -52,7 +52,7 @@ public class LevelInfo : MonoBehaviour
         public int mi_TargetsinWaves;
     }
 
-    int _itemp;
+    int _iTotalTargets;
     public int _iWavenum;
     int _iKilledCount;
 
@@ -102,9 +102,9 @@ public class LevelInfo : MonoBehaviour
             // though only the current wave is built.
             for (int x = 0; x < AssaultInfo.m_Waves.Length; x++)
             {
-                _itemp += AssaultInfo.m_Waves[x].mg_DinoObj.transform.childCount;
+                _iTotalTargets += AssaultInfo.m_Waves[x].mg_DinoObj.transform.childCount;
             }
-            InGameUIHandler._instance.Text_TtlTargets.text = "" + _itemp;
+            InGameUIHandler._instance.Text_TtlTargets.text = "" + _iTotalTargets;
         }
         StaticVariables._iSlowMotionCount = 1;
 
@@ -130,7 +130,7 @@ public class LevelInfo : MonoBehaviour
         {
             SniperInfo.mlist_Dinos[x].mb_CanMove = true;
             SniperInfo.mlist_Dinos[x].m_DinoState = DinoBehaviourHandler.e_DinoState.Run;
-            yield return new WaitForSeconds((float)Random.Range(4,6));
+            yield return new WaitForSeconds(Random.Range(4,6));
         }
     }
 

@@ -99,7 +99,7 @@ public class LevelSelectionHandler : MonoBehaviour {
         // Scrolls so the newest unlocked level shows; the 0.08 offset keeps it off the edge, e.g.
         // 5 of 20 gives 0.17.
         if (StaticVariables.mi_UnlockedLevels > 2)
-            _horzBar.value = (float)StaticVariables.mi_UnlockedLevels / (float)StaticVariables.mi_TotalLevels - .08f;
+            _horzBar.value = (float)StaticVariables.mi_UnlockedLevels / StaticVariables.mi_TotalLevels - .08f;
     }
 
     public void Select_Level(int _val)

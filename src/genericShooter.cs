@@ -116,7 +116,7 @@ public class genericShooter : MonoBehaviour
         weaponcamera.fieldOfView = tempweaponfield;
 
         //get the playercontroller component
-        var controller = player.GetComponent<playercontroller>() as playercontroller;
+        var controller = player.GetComponent<playercontroller>();
         var run = controller.running;
 
 
@@ -383,8 +383,6 @@ public class genericShooter : MonoBehaviour
         if (!GetComponent<Animation>().isPlaying && canreload)
         {
 
-            //get the audiotime to resume sync
-            var temp = audioTime;
             // A resumed reload (see onstart) has already moved its rounds.
             var resumed = isreloading;
 
@@ -396,7 +394,8 @@ public class genericShooter : MonoBehaviour
             myAudioSource.clip = reloadSound;
             myAudioSource.loop = false;
             myAudioSource.volume = 1.0f;
-            myAudioSource.time = temp;
+            //set the audiotime to resume sync
+            myAudioSource.time = audioTime;
             myAudioSource.Play();
             GetComponent<Animation>()[reloadAnim.name].time = realtime;
             GetComponent<Animation>().Play(reloadAnim.name);
