@@ -178,8 +178,8 @@ public class GameManager : MonoBehaviour
         {
             Sound_Manager._instance.Sound_PlayBG.GetComponent<AudioSource>().Play();
         }
-        // Guntype 1 means sniper; any other value takes the assault path.
-        if (StaticVariables.mi_Guntype == 1)
+        // Any gun type but sniper takes the assault path.
+        if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
         {
             mi_SelectedGun = StaticVariables.mi_Selected_Sniper;
             Debug.Log("----- Selected Sniper :::: " + mi_SelectedGun);

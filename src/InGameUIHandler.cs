@@ -180,9 +180,9 @@ public class InGameUIHandler : MonoBehaviour {
 
 	void Show_PlayArea()
 	{
-		// Gun type 1 uses the zoom slider and a sniper scope sprite. Any other type uses the zoom
-		// button.
-		if (StaticVariables.mi_Guntype == 1) 
+		// The sniper uses the zoom slider and a sniper scope sprite. Any other gun type uses the
+		// zoom button.
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper) 
 		{
 			mg_Slider.SetActive(true);
 			mg_BtnZoom.SetActive(false);
@@ -478,12 +478,12 @@ public class InGameUIHandler : MonoBehaviour {
 
 		Check_UnlockInappBtns ();
 
-		if (StaticVariables.mi_Guntype == 1) {
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper) {
 			_iHeadshots = raycastfire._instance.mi_HeadShots;
 			_iBrainshots = raycastfire._instance.mi_BrainShots;
 			_iLungshots = raycastfire._instance.mi_LungShots;
 			_iHeartShots = raycastfire._instance.mi_HeartShots;
-		} else if (StaticVariables.mi_Guntype == 2) {
+		} else if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Assault) {
 			_iHeadshots = RayCastFire_Assault.myScript.mi_HeadShots;
 			_iBrainshots = RayCastFire_Assault.myScript.mi_BrainShots;
 			_iLungshots = RayCastFire_Assault.myScript.mi_LungShots;

@@ -53,10 +53,10 @@ public class LevelDetails : MonoBehaviour {
 			// The assault check runs second, so a level in both lists ends up as assault (2). A
 			// level in neither list keeps the previous gun type.
 			if(StaticVariables._iSniperLevels.Contains(mi_LevelNum)){
-                StaticVariables.mi_Guntype = 1;
+                StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Sniper;
 			}
 			if(StaticVariables._iAssaultLevels.Contains(mi_LevelNum)){
-                StaticVariables.mi_Guntype = 2;
+                StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Assault;
 			}
 		}
 	}
@@ -90,10 +90,10 @@ public class LevelDetails : MonoBehaviour {
 		}
 	    // The gun type is set even for locked levels, while the current level stays unchanged.
 	    if(StaticVariables._iSniperLevels.Contains(mi_LevelNum)){
-		    StaticVariables.mi_Guntype = 1;
+		    StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Sniper;
 	    }
 	    if(StaticVariables._iAssaultLevels.Contains(mi_LevelNum)){
-		    StaticVariables.mi_Guntype = 2;
+		    StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Assault;
 	    }	
 	}
 

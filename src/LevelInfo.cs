@@ -11,8 +11,8 @@ public class LevelInfo : MonoBehaviour
     public static LevelInfo _instance;
 
     /// <summary>
-    /// Values 1 and 2 must match StaticVariables.mi_Guntype, which LevelManager sets to 1 for
-    /// sniper and 2 for assault.
+    /// StaticVariables.mi_Guntype holds these values as an int, and its saved default, 1, is
+    /// Sniper, so the values must stay as they are.
     /// </summary>
     public enum e_PlayerType
     {

@@ -31,11 +31,11 @@ public class LevelManager : MonoBehaviour {
     {
         if (System.Array.Exists(StaticVariables._iSniperLevels, (x => x == StaticVariables.mi_CurrentLevel)))        
         {
-            StaticVariables.mi_Guntype = 1;
+            StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Sniper;
         }
         else
         {
-            StaticVariables.mi_Guntype = 2;
+            StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Assault;
         }
 
         GameManager._instance.m_GameState = GameManager.e_GameState.GamePlay;

@@ -116,11 +116,11 @@ public class LevelSelectionHandler : MonoBehaviour {
             // A level in neither list keeps the previous gun type.
             if (System.Array.Exists(StaticVariables._iSniperLevels, (x => x == _val)))
             {
-                StaticVariables.mi_Guntype = 1;
+                StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Sniper;
             }
             if (System.Array.Exists(StaticVariables._iAssaultLevels, (x => x == _val)))
             {
-                StaticVariables.mi_Guntype = 2;
+                StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Assault;
             }
             GotoUpgrade();
         }

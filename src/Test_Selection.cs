@@ -15,7 +15,7 @@ public class Test_Selection : MonoBehaviour
 		if(_num% 2==0)
 		{
 			Debug.Log ("---- Level == "+_num);
-			StaticVariables.mi_Guntype = 2;
+			StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Assault;
 	
 			StaticVariables._sSceneToLoad = "Assault_Forest";
 		
@@ -24,7 +24,7 @@ public class Test_Selection : MonoBehaviour
 		else 
 		{
 			Debug.Log ("---- Level == "+_num);
-			StaticVariables.mi_Guntype = 1;
+			StaticVariables.mi_Guntype = (int)LevelInfo.e_PlayerType.Sniper;
 		
 			StaticVariables._sSceneToLoad = "Sniper_Forest";
 			

@@ -96,7 +96,7 @@ public class UpgradeManager : MonoBehaviour
 	void Start ()
 	{
 		// Level 5 opens on sniper 2 instead of the saved sniper choice.
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			mi_GunID = StaticVariables.mi_Selected_Sniper;
 
@@ -172,7 +172,7 @@ public class UpgradeManager : MonoBehaviour
 		{
 		case("Btn_Play"):
 		
-			if (StaticVariables.mi_Guntype == 1)
+			if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 			{
 				// In the unlock strings each character is one gun, and '1' means unlocked. The
 				// position is mi_GunID - 1, the same index used for the stat arrays.
@@ -209,7 +209,7 @@ public class UpgradeManager : MonoBehaviour
 			break;
 
 		case("Btn_NextUpgrade"):
-			if (StaticVariables.mi_Guntype == 1)
+			if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 			{
 				// This stops at the array length, because IDs are 1-based and the last gun's ID
 				// equals Length.
@@ -233,7 +233,7 @@ public class UpgradeManager : MonoBehaviour
 
 		case("Btn_PrevUpgrade"):
 
-			if (StaticVariables.mi_Guntype == 1)
+			if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 			{
 				// IDs are 1-based, so Prev stops at 1 even before the refresh hides it.
 				if (mi_GunID > 1){
@@ -285,7 +285,7 @@ public class UpgradeManager : MonoBehaviour
 
 		case("Btn_BackStore"):
 			// This restores the saved selection, so a gun browsed but not played is dropped.
-			if (StaticVariables.mi_Guntype == 1)
+			if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 			{
 				mi_GunID = StaticVariables.mi_Selected_Sniper;
 				StartCoroutine (Enable_UIObj (0));
@@ -306,7 +306,7 @@ public class UpgradeManager : MonoBehaviour
 		
 	void Disable_Upgrade ()
 	{
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			for (int i = 0; i < mg_SniperGuns.Length; i++)
 			{
@@ -455,7 +455,7 @@ public class UpgradeManager : MonoBehaviour
 
 		Check_Warn ();
 
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			for (int i = 0; i < mg_SniperGuns.Length; i++)
 			{
@@ -528,7 +528,7 @@ public class UpgradeManager : MonoBehaviour
 
 	void Assign_GunDetails ()
 	{
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			Text_SniperGunName.text = "" + ms_SniperGunNames [mi_GunID - 1];
 
@@ -564,7 +564,7 @@ public class UpgradeManager : MonoBehaviour
 
 	void Check_GunAvailability ()
 	{
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			char[] CharArry = StaticVariables.strUnlockedSnipers.ToCharArray ();
 
@@ -602,7 +602,7 @@ public class UpgradeManager : MonoBehaviour
 	{
 
 		// The chosen gun is saved before the scene load so the level uses it.
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			StaticVariables.mi_Selected_Sniper = mi_GunID;
 		} else 
@@ -651,7 +651,7 @@ public class UpgradeManager : MonoBehaviour
 
 	void PurchaseCheck ()
 	{
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			// The check uses <=, so a balance exactly equal to the cost buys the gun and leaves
 			// zero coins.
@@ -743,7 +743,7 @@ public class UpgradeManager : MonoBehaviour
 	}
 	void OnYoutube ()
 	{
-		if (StaticVariables.mi_Guntype == 1)
+		if (StaticVariables.mi_Guntype == (int)LevelInfo.e_PlayerType.Sniper)
 		{
 			char[] CharArry = StaticVariables.strUnlockedSnipers.ToCharArray ();
 			CharArry [1] = '1';
